@@ -1,0 +1,66 @@
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace Automation_Launcher
+{
+    public class NumericTextBox : TextBox
+    {
+        bool allowSpace = false;
+
+        // Restricts the entry of characters to digits, the decimal and group separators,
+        // the negative sign, editing keystrokes (backspace) and optionally spaces.
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+
+            NumberFormatInfo numberFormatInfo = CultureInfo.CurrentCulture.NumberFormat;
+            string decimalSeparator = numberFormatInfo.NumberDecimalSeparator;
+            string groupSeparator = numberFormatInfo.NumberGroupSeparator;
+            string negativeSign = numberFormatInfo.NegativeSign;
+
+            string keyInput = e.KeyChar.ToString();
+
+            if (char.IsDigit(e.KeyChar))
+            {
+                // Digits are OK
+            }
+            else if (keyInput.Equals(decimalSeparator) || keyInput.Equals(groupSeparator) || keyInput.Equals(negativeSign))
+            {
+                // Separators and the negative sign are OK
+            }
+            else if (e.KeyChar == '\b')
+            {
+                // Backspace key is OK
+            }
+            else if (allowSpace && e.KeyChar == ' ')
+            {
+            }
+            else
+            {
+                // Consume this invalid key
+                e.Handled = true;
+            }
+        }
+        public int IntValue
+        {
+            get
+            {
+                return int.Parse(Text);
+            }
+        }
+
+        public decimal DecimalValue
+        {
+            get
+            {
+                return decimal.Parse(Text);
+            }
+        }
+
+        public bool AllowSpace
+        {
+            set { allowSpace = value; }
+            get { return allowSpace; }
+        }
+    }
+}
