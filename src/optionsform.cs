@@ -138,17 +138,6 @@ namespace Automation_Launcher
                         m_Resolutions.Add(new SResolution(mode));
                     }
                 }
-                foreach (SResolution resolution in m_Resolutions)
-                {
-                    lbResolutions.Items.Add(string.Format("{0} x {1}", resolution.Width, resolution.Height));
-                    if (resolution.Width == adapter.CurrentDisplayMode.Width)
-                    {
-                        if (resolution.Height == adapter.CurrentDisplayMode.Height)
-                        {
-                            lbResolutions.SetSelected(lbResolutions.Items.Count - 1, true);
-                        }
-                    }
-                }
                 if (m_Resolutions.Count == 0)
                 {
                     //this is an error. give the user a warning to cover whatever happens later.
@@ -162,6 +151,17 @@ namespace Automation_Launcher
                     m_Resolutions.Add(new SResolution(1280, 720));
                     //disable full-screen mode
                     lbWindowType.SelectedIndex = 0;
+                }
+                foreach (SResolution resolution in m_Resolutions)
+                {
+                    lbResolutions.Items.Add(string.Format("{0} x {1}", resolution.Width, resolution.Height));
+                    if (resolution.Width == adapter.CurrentDisplayMode.Width)
+                    {
+                        if (resolution.Height == adapter.CurrentDisplayMode.Height)
+                        {
+                            lbResolutions.SetSelected(lbResolutions.Items.Count - 1, true);
+                        }
+                    }
                 }
             }
             catch(Exception ex)

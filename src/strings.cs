@@ -304,8 +304,7 @@ namespace Automation_Launcher
 
         private void GetCurrentLocale()
         {
-            string displayPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            displayPath = displayPath + AutomationLauncherWindow.GetUserPath() + "DisplaySettings.xml";
+            string displayPath = Optionsform.GetFilePath();
 
             if (File.Exists(displayPath))
             {
