@@ -135,6 +135,14 @@ namespace Automation_Launcher.Tests
                 using (Optionsform options = window.CreateOptionsDialog())
                 {
                     options.Show();
+                    Field<ListView>(options, "lvLanguage").SelectedItems.Clear();
+                    Assert.Equal("", CloseMessageBoxes(() => Click(options, "btOk_Click")));
+                    Assert.True(options.Visible);
+                    Assert.False(File.Exists(m_SettingsPath));
+                }
+                using (Optionsform options = window.CreateOptionsDialog())
+                {
+                    options.Show();
                     Field<NumericTextBox>(options, "tbWidth").Text = "";
                     Field<NumericTextBox>(options, "tbHeight").Text = "";
                     Field<ListBox>(options, "lbWindowType").SelectedIndex = 2;
@@ -211,27 +219,38 @@ namespace Automation_Launcher.Tests
         private static void Main()
         {
             SetCulture("en-GB");
-            string warning = "no warning";
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (sender, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-                {
-                    if (!(form is AutomationLauncherWindow) && !(form is Optionsform))
-                    {
-                        warning = form.Text;
-                        form.Close();
-                    }
-                }
-            };
-            timer.Start();
             using (var window = new AutomationLauncherWindow())
-            using (Optionsform options = window.CreateOptionsDialog())
             {
+                Optionsform options = null;
+                string warning = CloseMessageBoxes(() => options = window.CreateOptionsDialog());
                 Console.WriteLine(string.Join("|", Optionsform.HasAnyValidResolutions(), warning,
                     string.Join(",", Field<ListBox>(options, "lbResolutions").Items.Cast<string>()),
                     Field<ListBox>(options, "lbWindowType").SelectedIndex));
+                options.Dispose();
             }
+        }
+
+        // Runs an action, closing each message box that it shows; gives the last one's caption, or null.
+        private static string CloseMessageBoxes(Action action)
+        {
+            string caption = null;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (!(form is AutomationLauncherWindow) && !(form is Optionsform))
+                        {
+                            caption = form.Text;
+                            form.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return caption;
         }
 
         [Fact]
