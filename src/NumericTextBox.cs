@@ -45,7 +45,8 @@ namespace Automation_Launcher
         {
             get
             {
-                return int.Parse(Text);
+                // An empty box reads as 0; the group and decimal separators that OnKeyPress lets in are parsed.
+                return Text.Length == 0 ? 0 : int.Parse(Text, NumberStyles.Number);
             }
         }
 
@@ -53,7 +54,7 @@ namespace Automation_Launcher
         {
             get
             {
-                return decimal.Parse(Text);
+                return Text.Length == 0 ? 0 : decimal.Parse(Text);
             }
         }
 

@@ -33,6 +33,8 @@ namespace Automation_Launcher
             {
                 i += 8 - (i % 8);
                 length = index + i;
+                if (buffer.Length < length)
+                    Array.Resize(ref buffer, length);
             }
 
 
@@ -155,6 +157,8 @@ namespace Automation_Launcher
         {
             var e = new ASCIIEncoding();
             int pwLen = pwBytes.Length;
+            // Decrypt works in place, so it gets a copy and the caller's encrypted bytes stay as they are.
+            pwBytes = (byte[])pwBytes.Clone();
             Decrypt(ref pwBytes, ref pwLen, 0, key);
             int len = 0;
             foreach (byte b in pwBytes)
@@ -167,12 +171,14 @@ namespace Automation_Launcher
 
         public static string GetMD5HashFromFile(string fileName)
         {
-            byte[] fileBytes = File.ReadAllBytes(fileName);
-
-            var md5 = new MD5CryptoServiceProvider();
-            // Compute the hash value from the source file and 
-            // return a string.
-            byte[] byteHash = md5.ComputeHash(fileBytes, 0, fileBytes.Length);
+            byte[] byteHash;
+            using (FileStream file = File.OpenRead(fileName))
+            using (var md5 = new MD5CryptoServiceProvider())
+            {
+                // Compute the hash value from the source file, read as a stream so that files
+                // of 2 GB and more are hashed too, and return a string.
+                byteHash = md5.ComputeHash(file);
+            }
             var sOutput = new StringBuilder();
             for (int i = 0; i < byteHash.Length; i++)
             {

@@ -283,7 +283,7 @@ namespace Automation_Launcher
             ResetText();
             m_AutomationLauncherWindow.ResetText();
 
-            if (sbViewport.Value == 3)
+            if (sbViewport.Value == 2)
             {
                 MessageBox.Show(
                     m_Strings.Get("Launcher_Msg_HighQuality"),
@@ -359,6 +359,7 @@ namespace Automation_Launcher
             catch (Exception ex)
             {
                 MessageBox.Show(m_Strings.Get("Launcher_Error_CantSaveSettings") + "\n\n" + ex.ToString(), m_Strings.Get("Launcher_Heading_Error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
             }
             return true;
         }

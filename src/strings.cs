@@ -308,9 +308,9 @@ namespace Automation_Launcher
 
             if (File.Exists(displayPath))
             {
+                XmlTextReader myReader = new XmlTextReader(displayPath);
                 try
                 {
-                    XmlTextReader myReader = new XmlTextReader(displayPath);
                     // Prevents the reader from resolving external DTDs or entities.
                     myReader.XmlResolver = null;
                     while (myReader.Read())
@@ -331,6 +331,7 @@ namespace Automation_Launcher
                 {
                     // If this happens then the file is corrupt, and the string set will
                     // default to system locale
+                    myReader.Close();
                 }
             }
 

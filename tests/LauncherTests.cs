@@ -148,7 +148,7 @@ namespace Automation_Launcher.Tests
                     Field<ListBox>(options, "lbWindowType").SelectedIndex = 2;
                     Field<CheckBox>(options, "cbSSAO").Checked = false;
                     Field<HScrollBar>(options, "sbViewport").Value = 2;
-                    Click(options, "btApply_Click");
+                    CloseMessageBoxes(() => Click(options, "btApply_Click"));
                     var saved = new XmlDocument();
                     saved.Load(m_SettingsPath);
                     Assert.Equal(
@@ -314,6 +314,11 @@ namespace Automation_Launcher.Tests
             Assert.Equal(" a+", string.Concat("07.,-\b a+".Where(refused)));
             box.AllowSpace = true;
             Assert.Equal("a", string.Concat("7 a".Where(refused)));
+            box.Text = "1,280.0";
+            Assert.Equal(1280, box.IntValue);
+            box.Text = "";
+            Assert.Equal(0, box.IntValue);
+            Assert.Equal(0m, box.DecimalValue);
         }
 
         [Fact]
@@ -334,13 +339,24 @@ namespace Automation_Launcher.Tests
             Assert.Equal("hello", Encoding.ASCII.GetString(buffer, 2, 5));
             Assert.False(Xtea.Decrypt(ref buffer, ref length, 0, key));
             Assert.False(Xtea.Encrypt(ref buffer, ref length, 0, null));
+            byte[] unpadded = new byte[7];
+            length = 7;
+            Assert.True(Xtea.Encrypt(ref unpadded, ref length, 0, key));
+            Assert.Equal(8, unpadded.Length);
 
-            Assert.Equal("password1", Xtea.DecryptString(Xtea.CryptString("password1", key), key));
+            byte[] stored = Xtea.CryptString("password1", key);
+            Assert.Equal("password1", Xtea.DecryptString(stored, key));
+            Assert.Equal("password1", Xtea.DecryptString(stored, key));
             Assert.Equal("password1", Xtea.DecryptString(Xtea.CryptString("password1")));
 
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "abc");
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Xtea.GetMD5HashFromFile(file));
+            using (FileStream stream = File.Create(file))
+            {
+                stream.SetLength(int.MaxValue + 1L);
+            }
+            Assert.Equal("a981130cf2b7e09f4686dc273cf7187e", Xtea.GetMD5HashFromFile(file));
             File.Delete(file);
         }
     }
