@@ -172,11 +172,7 @@ namespace Automation_Launcher
 
         public static string GetFilePath()
         {
-            string userPathName = AutomationLauncherWindow.GetUserPath();
-
-            string filePath = userPathName + "DisplaySettings.xml";
-
-            return filePath;
+            return AutomationLauncherWindow.GetUserPath() + "DisplaySettings.xml";
         }
 
         /// <summary>
@@ -206,8 +202,7 @@ namespace Automation_Launcher
                     string loadNode = "";
                     while (objXmlTextReader.Read())
                     {
-                        XmlNodeType NodeType = objXmlTextReader.NodeType;
-                        switch (NodeType)
+                        switch (objXmlTextReader.NodeType)
                         {
                             case XmlNodeType.Element:
                                 loadNode = objXmlTextReader.Name;
