@@ -359,11 +359,11 @@ namespace Automation_Launcher
             System.Collections.IDictionaryEnumerator ide = rs.GetEnumerator();
             while (ide.MoveNext())
             {
-                string nameFromResource = (ide.Key).ToString();
-                if (nameFromResource.StartsWith(prefix))
+                string resourceName = ide.Key.ToString();
+                if (resourceName.StartsWith(prefix))
                 {
-                    string name = (ide.Key).ToString().Replace(prefix, "");
-                    m_AvailableLocales.Add(new Locale(name));
+                    string nameFromResource = resourceName.Replace(prefix, "");
+                    m_AvailableLocales.Add(new Locale(nameFromResource));
                 }
             }
         }
