@@ -359,7 +359,7 @@ namespace Automation_Launcher
             return true;
         }
 
-        public void ResetText()
+        public new void ResetText()
         {
             Text = m_Strings.Get("Heading_Options");
             gbGraphics.Text = m_Strings.Get("Heading_Graphics");
